@@ -15,6 +15,7 @@ pids=()
 stop() {
     kill "${pids[@]}" 2>/dev/null || true
     $as pg_ctl -D "$run/pg" -m fast stop >/dev/null 2>&1 || true
+    rm -rf "$run"
 }
 trap stop EXIT
 
