@@ -1,5 +1,6 @@
 -- Database quarimex$2013 for PostgreSQL 15: the tables, one function per stored procedure
 -- that the pages call (same names, in schema "quarimex$2013"), and the seed data.
+-- The consultation lists compare as text: an empty session value ('') finds nothing, as in SQL Server.
 create schema "quarimex$2013";
 set search_path = "quarimex$2013";
 alter database "quarimex$2013" set search_path = "quarimex$2013";
@@ -52,15 +53,15 @@ language sql as $f$
         returning napl)
     select 'Consultas copiadas: ' || count(*) from nuevas
 $f$;
-create function "dt_c$$_c$sconsult"(p_nmod int, p_nusr int, p_gcns int, p_vers int) returns table (napl int, nombre text)
+create function "dt_c$$_c$sconsult"(p_nmod text, p_nusr text, p_gcns text, p_vers int) returns table (napl int, nombre text)
 language sql as $f$
     select c.napl, c.nombre from consulta c join grupo g on g.gcns = c.gcns
-    where c.gcns = p_gcns and g.nmod = p_nmod and c.nusr is null order by c.napl
+    where c.gcns::text = p_gcns and g.nmod::text = p_nmod and c.nusr is null order by c.napl
 $f$;
-create function "dt_c$$_c$sconsult_1"(p_nmod int, p_nusr int, p_gcns int, p_vers int) returns table (napl int, nombre text)
+create function "dt_c$$_c$sconsult_1"(p_nmod text, p_nusr text, p_gcns text, p_vers int) returns table (napl int, nombre text)
 language sql as $f$
     select c.napl, c.nombre from consulta c join grupo g on g.gcns = c.gcns
-    where c.gcns = p_gcns and g.nmod = p_nmod and c.nusr = p_nusr order by c.napl
+    where c.gcns::text = p_gcns and g.nmod::text = p_nmod and c.nusr::text = p_nusr order by c.napl
 $f$;
 create function "dt_r$$_$$delver"(p_nmod int, p_nusr int, p_gcns int, p_napl int) returns table (msg text)
 language sql as $f$
