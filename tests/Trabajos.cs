@@ -20,9 +20,12 @@ public class Entrada
     public void SinSesionValidaElMenuLlevaALaEntrada()
     {
         var n = new Navegador();
-        n.Entrar("pedro", "mala");
-        Assert.Equal(HttpStatusCode.OK, n.Estado);
-        Assert.Equal("Usuario o contraseña incorrectos", n.Texto("lbltem"));
+        foreach (var (usuario, clave) in new[] { ("pedro", "mala"), ("pedro' --", "pedro123") })
+        {
+            n.Entrar(usuario, clave);
+            Assert.Equal(HttpStatusCode.OK, n.Estado);
+            Assert.Equal("Usuario o contraseña incorrectos", n.Texto("lbltem"));
+        }
         n.Get(Menu);
         Assert.Equal("/quarimex_k_segsis.aspx", n.Destino);
 
