@@ -216,6 +216,9 @@ public class Arbol
     {
         var n = new Navegador();
         n.Get(Pagina);
+        Assert.Equal("/quarimex_k_segsis.aspx", n.Destino);
+        n.Entrar("ana", "ana456");
+        n.Get(Pagina);
         Assert.Contains("&nbsp; &nbsp; Reconocedores", n.Pagina);
         Assert.Contains("src=\"../$am/quarimex_$am_apl.aspx\"", n.Pagina);
         n.Post("tre_menu", "sel|0_0");
@@ -233,10 +236,11 @@ public class Arbol
         var pedro = new Navegador();
         pedro.Entrar("pedro", "pedro123");
         var n = new Navegador();
+        n.Entrar("ana", "ana456");
         n.Get(Pagina);
         n.Post("lnk_salida");
         Assert.Equal("/quarimex_k_inisal.aspx", n.Destino);
         pedro.Get("cns/quarimex_cns_men.aspx");
-        Assert.Equal("/quarimex_k_segsis.aspx", pedro.Destino);
+        Assert.Equal(HttpStatusCode.OK, pedro.Estado);
     }
 }

@@ -57,10 +57,12 @@ public partial class Quarimex_cns_tiptree : System.Web.UI.Page
 
     protected void Page_Init(object sender, EventArgs e)
     {
-        L_cusr = string.Format("{0}", Session["SG_cusr"]);
+        L_cusr = string.Format("{0}", Session["SG_nomu"]);
         L_nusr = string.Format("{0}", Session["SG_nusr"]);
-         L_nusr = "1";
-        L_cusr = "Pedro";
+        L_cses = string.Format("{0}", Session["SG_cses"]);
+        if (L_nusr.Length.Equals(0) || L_cses.Length.Equals(0)) { Response.Redirect("../quarimex_k_segsis.aspx"); }
+        Y0_Seg("quarimex$2013..dt_a$$_$ss " + L_nusr);
+        if (LX_cusr != L_cusr || LX_cses != L_cses) { Response.Redirect("../quarimex_k_segsis.aspx"); }
         if (!IsPostBack)
         {
             A0_InicioREC();
