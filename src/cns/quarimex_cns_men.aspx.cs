@@ -31,11 +31,9 @@ public partial class _quarimex_cns_men : System.Web.UI.Page
         L_nusr = string.Format("{0}", Session["SG_nusr"]);
         L_cusr = string.Format("{0}", Session["SG_nomu"]);
         L_cses = string.Format("{0}", Session["SG_cses"]);
-        int LV_1 = L_nusr.Length;
-        if (LV_1.Equals(0)) { L_nusr = "0"; }
+        if (L_nusr.Length.Equals(0)) { L_nusr = "0"; }
         Y0_Seg("quarimex$2013..dt_a$$_$ss " + fn_Sql(L_nusr));
-        int LV_2 = L_cusr.Length;
-        if (LV_2.Equals(0) || (L_cses.Length.Equals(0))) { L_cusr = "$PEPD$"; L_cses = "_/$%PEPD_/$%_"; }
+        if (L_cusr.Length.Equals(0) || (L_cses.Length.Equals(0))) { L_cusr = "$PEPD$"; L_cses = "_/$%PEPD_/$%_"; }
         if (LX_cusr != L_cusr || LX_cses != L_cses) { Response.Redirect("../quarimex_k_segsis.aspx"); }
         //-----------------------------------------------------------------------
         SG_nrec = string.Format("{0}", Session["SG_nrec"]);
